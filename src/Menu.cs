@@ -17,7 +17,7 @@ public class Menu: MonoBehaviour {
 	private Rect gnPosition;
 
 	public GUIStyle gsButtonStart, gsButtonL, gsButtonR, gsGameName;
-	private string soundButtonName = "Sound:On";
+	private string soundButtonName = soundState ? "Sound:On" : "Sound:Off";
 
 	public static bool soundState = true;
 	
