@@ -58,7 +58,7 @@ namespace UnityEngine {
 	/// <summary>Objects have no parents here, so the world and the local rotation are one.</summary>
 	public class Transform : Component {
 		public Vector3 position;
-		public Quaternion rotation = Quaternion.Euler(0, 0, 0);
+		public Quaternion rotation;
 		public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
 	}
 
@@ -147,7 +147,7 @@ namespace UnityEngine {
 
 		/// <summary>True for the first button of the frame whose rect holds the frame's tap.</summary>
 		public static bool Button(Rect position, string text, GUIStyle style) {
-			Engine.drawn.Add(new Drawn { label = text, texture = style.normal.background, rect = position, grey = backgroundColor.Equals(Color.gray) });
+			Draw(text, style.normal.background, position);
 			if (!Engine.tapping || Engine.tapX < position.x || Engine.tapX >= position.x + position.width
 				|| Engine.tapY < position.y || Engine.tapY >= position.y + position.height)
 				return false;
@@ -156,7 +156,11 @@ namespace UnityEngine {
 		}
 
 		public static void DrawTexture(Rect position, Texture2D image) {
-			Engine.drawn.Add(new Drawn { texture = image, rect = position, grey = backgroundColor.Equals(Color.gray) });
+			Draw(null, image, position);
+		}
+
+		static void Draw(string label, Texture2D texture, Rect rect) {
+			Engine.drawn.Add(new Drawn { label = label, texture = texture, rect = rect, grey = backgroundColor.Equals(Color.gray) });
 		}
 	}
 

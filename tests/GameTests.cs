@@ -68,8 +68,12 @@ public class GameTests : IDisposable {
 		Engine.Frame(Step);
 	}
 
+	string[] Lines() {
+		return output.ToString().Split('\n').Select(l => l.Trim()).ToArray();
+	}
+
 	int Count(string line) {
-		return output.ToString().Split('\n').Count(l => l.Trim() == line);
+		return Lines().Count(l => l == line);
 	}
 
 	[Fact]
@@ -162,7 +166,7 @@ public class GameTests : IDisposable {
 			"opened market://details?id=com.example.carparkingnaturel",
 			"opened market://details?id=com.example.carparkingnaturel",
 			"opened https://www.facebook.com/pages/ExampleStudio/100000000000000",
-		}, output.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("opened")));
+		}, Lines().Where(l => l.StartsWith("opened")));
 	}
 
 	[Fact]
