@@ -142,7 +142,7 @@ public class GameControl : MonoBehaviour {
 	/// which the star rating uses.
 	/// </summary>
 	void Update () {
-		if (Input.GetKey (KeyCode.Escape)) {
+		if (Input.GetKeyDown (KeyCode.Escape)) {
 			Application.LoadLevel (1);
 		}
 
@@ -164,15 +164,16 @@ public class GameControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Parking counts only when the car is within proxDegree on both x and z, almost stopped, and
-	/// more than 3 seconds have passed, so a car starting on the spot does not finish at once.
+	/// Parking counts only while the round runs, when the car is within proxDegree on both x and z,
+	/// almost stopped, and more than 3 seconds have passed, so a car starting on the spot does not
+	/// finish at once and a car that stops there after the time is up does not win.
 	/// </summary>
 	void FinishControl(){
 		float dx, dz;
 		dx = Mathf.Abs (car.position.x - park.position.x);
 		dz = Mathf.Abs (car.position.z - park.position.z);
 
-		if ((dx < proxDegree) && (dz < proxDegree)) {
+		if (!EndGameState && (dx < proxDegree) && (dz < proxDegree)) {
 			if(Mathf.Abs(car.rigidbody.velocity.magnitude) < 1 && topTime - rTime > 3) {
 				IsComplete = true;
 				EndGameState = true;

@@ -72,7 +72,7 @@ public class Levels: MonoBehaviour {
 	}
 	
 	void Update () {
-		if (Input.GetKey(KeyCode.Escape)) {
+		if (Input.GetKeyDown(KeyCode.Escape)) {
 			Application.LoadLevel (0);
 		}
 	}

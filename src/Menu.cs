@@ -77,7 +77,7 @@ public class Menu: MonoBehaviour {
 	}
 	
 	void Update () {
-		if (Input.GetKey(KeyCode.Escape)) {
+		if (Input.GetKeyDown(KeyCode.Escape)) {
 			Application.Quit ();
 		}
 		// Volume is reapplied every frame so a toggle takes effect at once; the game scene reads

@@ -43,7 +43,7 @@ public class MenuCarSteerAngle : MonoBehaviour {
 			lastRotation = transform.rotation.eulerAngles.y;  
 		}
 		
-		if (transform.rotation.eulerAngles.y - lastRotation > 1) {
+		if (Mathf.DeltaAngle(lastRotation, transform.rotation.eulerAngles.y) > 1) {
 			state2 = true;
 			// On a change of turn direction the steer angle restarts from 0 rather than sweeping
 			// across from the opposite side.
@@ -57,7 +57,7 @@ public class MenuCarSteerAngle : MonoBehaviour {
 				wheelAngle += Time.deltaTime * 20;
 			}
 
-		} else if (transform.rotation.eulerAngles.y - lastRotation < -1) {
+		} else if (Mathf.DeltaAngle(lastRotation, transform.rotation.eulerAngles.y) < -1) {
 			state1 = true;
 			
 			if(state2){

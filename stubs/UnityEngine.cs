@@ -233,13 +233,20 @@ namespace UnityEngine {
 	}
 
 	public static class Input {
-		public static bool GetKey(KeyCode key) {
-			return key == KeyCode.Escape && Engine.escape;
+		/// <summary>True on the frame that the key goes down, not on the frames that it stays held.</summary>
+		public static bool GetKeyDown(KeyCode key) {
+			return key == KeyCode.Escape && Engine.escape && !Engine.escapeBefore;
 		}
 	}
 
 	public static class Mathf {
 		public static float Abs(float f) { return Math.Abs(f); }
+
+		/// <summary>The shortest turn from current to target, from -180 to 180 degrees.</summary>
+		public static float DeltaAngle(float current, float target) {
+			float delta = (target - current) % 360f;
+			return delta > 180f ? delta - 360f : delta < -180f ? delta + 360f : delta;
+		}
 	}
 
 	/// <summary>
@@ -252,7 +259,7 @@ namespace UnityEngine {
 		public static bool quit;
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static int pending = -1;
-		internal static bool tapping, escape;
+		internal static bool tapping, escape, escapeBefore;
 		internal static float tapX, tapY;
 
 		/// <summary>The old scene's objects go and the new scene's are built.</summary>
@@ -269,6 +276,7 @@ namespace UnityEngine {
 			tapY = y;
 		}
 
+		/// <summary>Escape is held for the next frame; held again for the frame after, it stays down.</summary>
 		public static void HoldEscape() {
 			escape = true;
 		}
@@ -288,6 +296,7 @@ namespace UnityEngine {
 				Call(behaviour, "Update");
 			foreach (MonoBehaviour behaviour in behaviours)
 				Call(behaviour, "OnGUI");
+			escapeBefore = escape;
 			tapping = escape = false;
 			if (pending >= 0) {
 				int index = pending;

@@ -148,6 +148,9 @@ public class GameTests : IDisposable {
 		Engine.HoldEscape();
 		Engine.Frame(Step);
 		Assert.Equal("Menu", Application.loadedLevelName);
+		Engine.HoldEscape();
+		Engine.Frame(Step);
+		Assert.False(Engine.quit);
 		Open(1);
 		Assert.Equal("Level1", Application.loadedLevelName);
 		Assert.Equal(1, GameControl.currentLevel);
@@ -190,9 +193,12 @@ public class GameTests : IDisposable {
 		Tap("textureNext");
 		Assert.Equal("Level2", Application.loadedLevelName);
 		Assert.Equal(2, GameControl.currentLevel);
-		Engine.HoldEscape();
-		Engine.Frame(Step);
+		for (int frame = 0; frame < 3; frame++) {
+			Engine.HoldEscape();
+			Engine.Frame(Step);
+		}
 		Assert.Equal("Levels", Application.loadedLevelName);
+		Assert.False(Engine.quit);
 	}
 
 	[Fact]
@@ -210,6 +216,8 @@ public class GameTests : IDisposable {
 		Assert.Equal(3, PlayerPrefs.GetInt("1d"));
 		Open(2);
 		Frames(41.1f);
+		Place(0f, 0f, 0f);
+		Engine.Frame(Step);
 		Assert.NotNull(Find("try again"));
 		Assert.True(Find("textureNext").grey);
 		Tap("textureNext");
