@@ -10,10 +10,10 @@ public class MenuCarSteerAngle : MonoBehaviour {
 
 	WheelCollider frontWheel1, frontWheel2, rearWheel1, rearWheel2;
 
-	// rotation sates
-	bool state1 = true, state2 = true;
+	// Whether the next turn right or left restarts the steer angle from 0
+	bool restartRightSteer = true, restartLeftSteer = true;
 
-	private float deltaTime = 0.0f;
+	private float sampleTimer = 0.0f;
 	private float lastRotation;
 	private float wheelAngle = 0f;
 	private float wheelXAngle = 0f;
@@ -33,22 +33,22 @@ public class MenuCarSteerAngle : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		deltaTime -= Time.deltaTime;
+		sampleTimer -= Time.deltaTime;
 		wheelXAngle += 5.6f;
 		
 		// The heading is sampled every 0.2 s; a change of more than 1 degree since the sample
 		// counts as turning.
-		if (deltaTime < 0) {
-			deltaTime = 0.2f; 
+		if (sampleTimer < 0) {
+			sampleTimer = 0.2f; 
 			lastRotation = transform.rotation.eulerAngles.y;  
 		}
 		
 		if (Mathf.DeltaAngle(lastRotation, transform.rotation.eulerAngles.y) > 1) {
-			state2 = true;
+			restartLeftSteer = true;
 			// On a change of turn direction the steer angle restarts from 0 rather than sweeping
 			// across from the opposite side.
-			if(state1){
-				state1 = false;
+			if(restartRightSteer){
+				restartRightSteer = false;
 				wheelAngle = 0;
 			}
 			
@@ -58,10 +58,10 @@ public class MenuCarSteerAngle : MonoBehaviour {
 			}
 
 		} else if (Mathf.DeltaAngle(lastRotation, transform.rotation.eulerAngles.y) < -1) {
-			state1 = true;
+			restartRightSteer = true;
 			
-			if(state2){
-				state2 = false;
+			if(restartLeftSteer){
+				restartLeftSteer = false;
 				wheelAngle = 0;
 			}
 			
