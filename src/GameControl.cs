@@ -33,7 +33,7 @@ public class GameControl : MonoBehaviour {
 	private Rect homePosition, restartPosition, nextPosition, levelsPosition, egBackgroundPosition, starPosition;
 	public static bool EndGameState;
 	public static bool IsComplete;
-	private bool StateNext;
+	private bool ProgressSaved;
 	public static bool ReklamLoad;
 
 	static private int reklamCount, reklamCountNew;
@@ -239,8 +239,8 @@ public class GameControl : MonoBehaviour {
 			}
 
 			// Progress is saved under "<level>d": 1 to 3 are stars, 4 means unlocked with no
-			// stars, 0 or missing means locked. StateNext makes this run once per scene.
-			if(IsComplete && !StateNext) {
+			// stars, 0 or missing means locked. ProgressSaved makes this run once per scene.
+			if(IsComplete && !ProgressSaved) {
 				// A lower star count never overwrites a higher one already saved.
 				if (IsComplete && rTime < topTime/3 && PlayerPrefs.GetInt(currentLevel.ToString() + "d") != 2 && PlayerPrefs.GetInt(currentLevel.ToString() + "d") != 3) {
 					PlayerPrefs.SetInt(currentLevel.ToString() + "d", 1);
@@ -259,7 +259,7 @@ public class GameControl : MonoBehaviour {
 					PlayerPrefs.SetInt((currentLevel + 1) + "d", 4);
 				}
 
-				StateNext = true;
+				ProgressSaved = true;
 			}
 		}
 	}
