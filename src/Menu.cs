@@ -48,7 +48,7 @@ public class Menu: MonoBehaviour {
 		PlayerPrefs.SetInt("16", 90);
 		PlayerPrefs.SetInt("17", 90);
 		PlayerPrefs.SetInt("18", 85);
-		PlayerPrefs.SetInt("19", 80);;
+		PlayerPrefs.SetInt("19", 80);
 		PlayerPrefs.SetInt("20", 80);
 		PlayerPrefs.SetInt("21", 80);
 		PlayerPrefs.SetInt("22", 90);
@@ -93,8 +93,7 @@ public class Menu: MonoBehaviour {
 		if (GUI.Button (gnPosition, "CAR PARK JUNİOR",gsGameName)) {}
 
 		if (GUI.Button (ratePosition, "Rate", gsButtonR)) {
-			string url = "market://details?id=com.example.carjunior";
-			Application.OpenURL(url);
+			Application.OpenURL("market://details?id=com.example.carjunior");
 		}
 
 		if (GUI.Button (soundPosition, soundButtonName, gsButtonL)) {

@@ -37,28 +37,22 @@ public class TeldavioMivirenAds : MonoBehaviour {
 
 	void OnGUI () { 
 		if (GUI.Button (ad1Pos, "", gs1)) {
-			string url = "market://details?id=com.example.cargameame";
-			Application.OpenURL(url); 
+			Application.OpenURL("market://details?id=com.example.cargameame");
 		}
 		if (GUI.Button (ad2Pos, "", gs2)) {
-			string url = "market://details?id=com.example.carparkingnaturel";
-			Application.OpenURL(url); 
+			Application.OpenURL("market://details?id=com.example.carparkingnaturel");
 		}
 		if (GUI.Button (ad3Pos, "", gs3)) {
-			string url = "market://details?id=com.example.cargamepark";
-			Application.OpenURL(url); 
+			Application.OpenURL("market://details?id=com.example.cargamepark");
 		}	
 		if (GUI.Button (ad4Pos, "", gs4)) {
-			string url = "market://details?id=com.example.carparkingnaturel";
-			Application.OpenURL(url); 
+			Application.OpenURL("market://details?id=com.example.carparkingnaturel");
 		}
 		if (GUI.Button (ad5Pos, "", gs5)) {
-			string url = "market://details?id=com.example.carparkingnaturel";
-			Application.OpenURL(url); 
+			Application.OpenURL("market://details?id=com.example.carparkingnaturel");
 		}	
 		if (GUI.Button (ad6Pos, "", gs6)) {
-			string url = "https://www.facebook.com/pages/ExampleStudio/100000000000000";
-			Application.OpenURL(url); 
+			Application.OpenURL("https://www.facebook.com/pages/ExampleStudio/100000000000000");
 		}
 	}
 
